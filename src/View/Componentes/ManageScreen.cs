@@ -1,0 +1,6 @@
+namespace MV_V1.View.Componentes
+{
+    class ManageScreen
+    {
+    }
+}
