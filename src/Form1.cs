@@ -6,11 +6,8 @@ using System.Linq;
 using System.Windows.Forms;
 
 using MV_V1.Model;
-using MV_V1.Model.Maquina;
 using System.IO;
 using Newtonsoft.Json;
-using MV_V1.View.Administrativo;
-using MV_V1.View.Administrativo.Itens;
 
 
 namespace MV_V1

@@ -1,5 +1,4 @@
 using MV_V1.Model;
-using MV_V1.Model.Maquina;
 using MV_V1.View.Usuario;
 using System;
 using System.Threading;

@@ -6,8 +6,8 @@ namespace MV_V1.Configuracoes
 {
     public static class Configuracoes
     {
-        public static string databaseConn = "Host=203.0.113.10;Username=postgres;Password=<DB_PASSWORD>;Database=db_site_totem";
-        public static string urlBaseStorageSite = "https://vending-site.example/storage";
+        public static string databaseConn = Environment.GetEnvironmentVariable("MV_DATABASE_CONN") ?? "Host=203.0.113.10;Username=postgres;Password=<DB_PASSWORD>;Database=db_site_totem";
+        public static string urlBaseStorageSite = Environment.GetEnvironmentVariable("MV_URL_STORAGE") ?? "https://vending-site.example/storage";
 
 
         public static string DateTimeNowDBFormat()
@@ -27,13 +27,13 @@ namespace MV_V1.Configuracoes
         }
 
 
-        public static string pathIcones = Directory.GetCurrentDirectory() + "\\Resources\\Icones";
-        public static string pathImagens = Directory.GetCurrentDirectory() + "\\Resources\\Imagens";
-        public static string pathData = Directory.GetCurrentDirectory() + "\\Data";
+        public static string pathIcones = Path.Combine(Directory.GetCurrentDirectory(), "Resources", "Icones");
+        public static string pathImagens = Path.Combine(Directory.GetCurrentDirectory(), "Resources", "Imagens");
+        public static string pathData = Path.Combine(Directory.GetCurrentDirectory(), "Data");
 
         public static string ObterPathNomeMV()
         {
-            return pathData + "\\NomeMV.txt";
+            return Path.Combine(pathData, "NomeMV.txt");
         } 
     }
 }

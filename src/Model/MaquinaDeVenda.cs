@@ -106,9 +106,11 @@ namespace MV_V1.Model
                 if (x.refrigerador)
                 {
                     refrigerador = new Refrigerador(x.indexSaida, x.indexEntrada, x.timeoutControleRefrigerador);
+                    refrigerador.StartManagement();
                 }
                 StartElevRefrigManager();
                 InicializaArray2DItens();
+                ReferenciaElevador();
             }
             catch (Exception ex)
             {
@@ -419,11 +421,10 @@ namespace MV_V1.Model
                     refrigerador.AtualizaEntradasRefrigerador(IO_Remoto.inputs);
                     refrigerador.InsereSaidasRefrigerador(ref IO_Remoto.outputs);
                 }
-
+                System.Threading.Thread.Sleep(100);
             }
             gerenciaElevRefrig = false;
             closeGerenciamento = false;
-            System.Threading.Thread.Sleep(100);
         }
 
         public int CalculaAutomaticoIndex(int linha, int coluna)

@@ -149,6 +149,7 @@ namespace MV_V1.Model
                 }
 
                 lastValueSensor = sensTemperaturaOK;
+                System.Threading.Thread.Sleep(100);
             }
             management = false;
             closeManager = false;

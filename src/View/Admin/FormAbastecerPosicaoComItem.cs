@@ -7,10 +7,8 @@
  * reports its result in a modal dialog and closes this form only on success.
  */
 using MV_V1.Model;
-using MV_V1.View.Classes;
 using MV_V1.View.Componentes;
 using MV_V1.View.Componentes.Dialogs;
-using MV_V1.View.Extensions;
 using MV_V1.View.Layouts;
 using System;
 using System.Collections.Generic;

@@ -164,7 +164,7 @@ namespace MV_V1.View.Admin
                     status.Dock = DockStyle.Right;
                     status.ForeColor = Color.White;
                     status.Size = new Size(30, status.Height);
-                    if (maquinaDeVenda.IO_Remoto.inputs[i])
+                    if (maquinaDeVenda.IO_Remoto.inputs[maquinaDeVenda.CalculaAutomaticoIndex(i, j)])
                     {
                         status.BackColor = Color.FromArgb(65, 224, 163);
                     }
@@ -255,7 +255,7 @@ namespace MV_V1.View.Admin
                                 control.BackColor = Color.FromArgb(38, 181, 126);
                             }
                         }
-                        maquinaDeVenda.ManutMotor(i + j, !motor);
+                        maquinaDeVenda.ManutMotor(i, j, !motor);
                         motor = true;
                     }
                     catch (Exception)
@@ -268,7 +268,7 @@ namespace MV_V1.View.Admin
                 {
                     try
                     {
-                        maquinaDeVenda.ManutMotor(i + j, !motor);
+                        maquinaDeVenda.ManutMotor(i, j, !motor);
                         motor = false;
                         foreach (Button control in botoesDeControle)
                         {

@@ -99,6 +99,8 @@ namespace MV_V1.View.Admin
                 cmbboxMercadorias.Items.Add(mercadoria.mercadoria);
             }
             cmbboxMercadorias.SelectedValueChanged += selecionarFiltroMercadoria;
+            dataInicial.ValueChanged += selecionarFiltroData;
+            dataFinal.ValueChanged += selecionarFiltroData;
 
             Panel panelMercadorias = new Panel();
             panelMercadorias.Dock = DockStyle.Fill;
@@ -135,6 +137,14 @@ namespace MV_V1.View.Admin
                 listaRelatorios = listaRelatorios.Where(r => r.mercadoria.Equals(cmbboxMercadorias.SelectedItem)).ToList();
                 carregandoDados();
             }
+        }
+
+        private void selecionarFiltroData(object sender, EventArgs e)
+        {
+            carregarListaRelatorios();
+            listaRelatorios = listaRelatorios.Where(r => r.data.Date >= dataInicial.Value.Date && r.data.Date <= dataFinal.Value.Date
+                && (cmbboxMercadorias.SelectedItem == null || r.mercadoria.Equals(cmbboxMercadorias.SelectedItem))).ToList();
+            carregandoDados();
         }
 
         private Control carregarConteudo()

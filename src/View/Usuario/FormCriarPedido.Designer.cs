@@ -1,7 +1,6 @@
 using MV_V1.Configuracoes;
 using MV_V1.Model;
 using MV_V1.View.Componentes;
-using MV_V1.View.Componentes.Dashboard;
 using MV_V1.View.Componentes.Dialogs;
 using MV_V1.View.Componentes.ProtetorDeTela;
 using MV_V1.View.Layouts;

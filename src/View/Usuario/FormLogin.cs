@@ -102,7 +102,7 @@ namespace MV_V1.View.Usuario
             DialogCarregando dialog = new DialogCarregando(300);
             dialog.ShowDialog();
             Application.DoEvents();
-            FormHomeAdmin formHomeAdmin = new FormHomeAdmin(maquinaDeVenda, "Fulano");
+            FormHomeAdmin formHomeAdmin = new FormHomeAdmin(maquinaDeVenda, txtBoxUsuario.Text);
             formHomeAdmin.Show();
             Close();
         }
