@@ -11,4 +11,4 @@ cd bin/Release/net48
 if [ -n "${DISPLAY:-}" ]; then
     exec mono MV_V1.exe
 fi
-exec xvfb-run -n 99 -s "-screen 0 1280x1024x24" mono MV_V1.exe
+exec xvfb-run -n 99 -s "-screen 0 1280x1024x24 -ac" mono MV_V1.exe
