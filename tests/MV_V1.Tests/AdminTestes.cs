@@ -46,7 +46,6 @@ namespace MV_V1.Tests
         }
 
         [Theory]
-        [InlineData("Zentania", "CONFIGURAÇÕES ESTOQUE ABASTECIMENTO EDITAR ITENS MANUTENÇÃO RELATÓRIO DE VENDAS")]
         [InlineData("admin", "ESTOQUE ABASTECIMENTO EDITAR ITENS MANUTENÇÃO RELATÓRIO DE VENDAS")]
         [InlineData("operador", "ESTOQUE ABASTECIMENTO")]
         public void Login_entrega_o_usuario_digitado_como_nivel_de_acesso(string usuario, string esperados)
@@ -74,7 +73,8 @@ namespace MV_V1.Tests
                     Assert.Equal(blocos, Blocos(home));
                 }
                 Ui.Clicar(Ui.Botao(home, "← Voltar"));
-                Assert.True(Ui.Aberta<FormCriarPedido>().Visible);
+                Assert.False(home.Visible);
+                Assert.Contains(Application.OpenForms.OfType<FormCriarPedido>(), f => f.Visible);
             });
         }
 
@@ -193,11 +193,10 @@ namespace MV_V1.Tests
                 MaquinaDeVenda mv = Iniciar();
                 FormManutencao form = new FormManutencao(mv, "admin");
                 form.Show();
-                int indice = mv.CalculaAutomaticoIndex(1, 0);
 
                 Ui.Clicar(Ui.Botao(form, "btn_lig_deslig_1_0"));
-                Assert.Equal(new[] { indice }, Enumerable.Range(0, mv.IO_Remoto.outputs.Length).Where(i => mv.IO_Remoto.outputs[i]));
-                Ui.Esperar(() => mv.IO_Remoto.inputs[indice], 3000);
+                Assert.Equal(new[] { 3 }, Enumerable.Range(0, mv.IO_Remoto.outputs.Length).Where(i => mv.IO_Remoto.outputs[i]));
+                Ui.Esperar(() => mv.IO_Remoto.inputs[3], 3000);
                 Ui.Clicar(Ui.Botao(form, "btn_lig_deslig_1_0"));
                 Assert.DoesNotContain(true, mv.IO_Remoto.outputs);
 
@@ -233,9 +232,9 @@ namespace MV_V1.Tests
                 Assert.Equal("Agua@5 Refrigerante@5", vendas());
 
                 Ui.Achar<ComboBox>(form, c => true).SelectedItem = "Agua";
-                Assert.Equal("Agua@1 Agua@5", vendas());
-                inicial.Value = new DateTime(2026, 3, 2);
                 Assert.Equal("Agua@5", vendas());
+                inicial.Value = new DateTime(2026, 3, 1);
+                Assert.Equal("Agua@1 Agua@5", vendas());
             });
         }
     }

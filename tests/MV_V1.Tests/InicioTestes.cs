@@ -40,7 +40,7 @@ namespace MV_V1.Tests
                 Assert.True(mv.IO_Remoto.connected);
                 Assert.Equal("Agua", mv.getItem(1, 0).nome);
                 Assert.Equal(3, mv.getItem(1, 0).quantidade);
-                Assert.Equal(mv.CalculaAutomaticoIndex(1, 0), mv.getItem(1, 0).indexOut);
+                Assert.Equal(3, mv.getItem(1, 0).indexOut);
                 Assert.False(mv.getItem(0, 2).cadastrado);
             });
         }

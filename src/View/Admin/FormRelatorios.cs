@@ -98,7 +98,7 @@ namespace MV_V1.View.Admin
             {
                 cmbboxMercadorias.Items.Add(mercadoria.mercadoria);
             }
-            cmbboxMercadorias.SelectedValueChanged += selecionarFiltroMercadoria;
+            cmbboxMercadorias.SelectedValueChanged += selecionarFiltroData;
             dataInicial.ValueChanged += selecionarFiltroData;
             dataFinal.ValueChanged += selecionarFiltroData;
 

@@ -108,6 +108,11 @@ namespace MV_V1.Tests.Apoio
 
         public static void Clicar(Control controle)
         {
+            if (controle is Button botao)
+            {
+                botao.PerformClick();
+                return;
+            }
             typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(controle, new object[] { EventArgs.Empty });
         }
 
