@@ -115,7 +115,7 @@ namespace MV_V1
 
         private void InicializarBotoes()
         {
-            string[] fileEntries = Directory.GetFiles(pathImagens, "*");
+            string[] fileEntries = Directory.GetFiles(pathImagens, "*.jpg");
             foreach (string filePath in fileEntries)
             {
                 string extractedNumber = filePath.Replace(pathImagens + @"\", "");

@@ -47,7 +47,7 @@ namespace MV_V1.DataBase
                 Mercadorias mercadoria;
 
                 string strCon = Configuracoes.Configuracoes.databaseConn;
-                NpgsqlConnection conn = new NpgsqlConnection(strCon);
+                using NpgsqlConnection conn = new NpgsqlConnection(strCon);
                 foreach (long id in id_mercadoria_maquina)
                 {
                     conn.Open();
@@ -87,7 +87,7 @@ WHERE id = @id", conn);
                 Mercadorias mercadoria;
 
                 string strCon = Configuracoes.Configuracoes.databaseConn;
-                NpgsqlConnection conn = new NpgsqlConnection(strCon);
+                using NpgsqlConnection conn = new NpgsqlConnection(strCon);
 
                 conn.Open();
                 if (conn.State != System.Data.ConnectionState.Open)

@@ -49,7 +49,7 @@ namespace MV_V1.DataBase
                 Mercadorias_por_produto mercadoria;
 
                 string strCon = Configuracoes.Configuracoes.databaseConn;
-                NpgsqlConnection conn = new NpgsqlConnection(strCon);
+                using NpgsqlConnection conn = new NpgsqlConnection(strCon);
 
                 conn.Open();
                 if (conn.State != System.Data.ConnectionState.Open)
@@ -88,7 +88,7 @@ WHERE produto_id = @produto_id", conn);
             try
             {
                 string strCon = Configuracoes.Configuracoes.databaseConn;
-                NpgsqlConnection conn = new NpgsqlConnection(strCon);
+                using NpgsqlConnection conn = new NpgsqlConnection(strCon);
                 int result = 0;
 
                 conn.Open();
@@ -128,7 +128,7 @@ WHERE id = @id", conn);
             try
             {
                 string strCon = Configuracoes.Configuracoes.databaseConn;
-                NpgsqlConnection conn = new NpgsqlConnection(strCon);
+                using NpgsqlConnection conn = new NpgsqlConnection(strCon);
 
                 conn.Open();
                 if (conn.State != System.Data.ConnectionState.Open)
@@ -166,7 +166,7 @@ WHERE id = @id", conn);
 
 
                 string strCon = Configuracoes.Configuracoes.databaseConn;
-                NpgsqlConnection conn = new NpgsqlConnection(strCon);
+                using NpgsqlConnection conn = new NpgsqlConnection(strCon);
 
                 //Get results from DataBase
                 conn.Open();
@@ -222,7 +222,7 @@ WHERE produto_id = @produto_id", conn);
             try
             {
                 string strCon = Configuracoes.Configuracoes.databaseConn;
-                NpgsqlConnection conn = new NpgsqlConnection(strCon);
+                using NpgsqlConnection conn = new NpgsqlConnection(strCon);
 
                 conn.Open();
                 if (conn.State != System.Data.ConnectionState.Open)
@@ -252,7 +252,7 @@ WHERE id = @id", conn);
             try
             {
                 string strCon = Configuracoes.Configuracoes.databaseConn;
-                NpgsqlConnection conn = new NpgsqlConnection(strCon);
+                using NpgsqlConnection conn = new NpgsqlConnection(strCon);
 
                 conn.Open();
                 string dateFormat = Configuracoes.Configuracoes.DateTimeNowDBFormat();
@@ -291,7 +291,7 @@ WHERE id = @id", conn);
             try
             {
                 string strCon = Configuracoes.Configuracoes.databaseConn;
-                NpgsqlConnection conn = new NpgsqlConnection(strCon);
+                using NpgsqlConnection conn = new NpgsqlConnection(strCon);
 
                 conn.Open();
                 if (conn.State != System.Data.ConnectionState.Open)
@@ -324,7 +324,7 @@ SET preco = @preco
             try
             {
                 string strCon = Configuracoes.Configuracoes.databaseConn;
-                NpgsqlConnection conn = new NpgsqlConnection(strCon);
+                using NpgsqlConnection conn = new NpgsqlConnection(strCon);
                 float result = 0;
 
                 conn.Open();

@@ -69,7 +69,7 @@ namespace MV_V1.DataBase
         {
             string connectionstring = Configuracoes.Configuracoes.databaseConn;
 
-            var databaseConnection = new NpgsqlConnection(connectionstring);
+            using var databaseConnection = new NpgsqlConnection(connectionstring);
             databaseConnection.Open();
 
             if (databaseConnection.State != System.Data.ConnectionState.Open)
@@ -107,7 +107,7 @@ namespace MV_V1.DataBase
                 Produtos p1 = new Produtos();
                 string connectionstring = Configuracoes.Configuracoes.databaseConn;
 
-                var databaseConnection = new NpgsqlConnection(connectionstring);
+                using var databaseConnection = new NpgsqlConnection(connectionstring);
                 databaseConnection.Open();
 
                 if (databaseConnection.State != System.Data.ConnectionState.Open)

@@ -52,7 +52,7 @@ namespace MV_V1.DataBase
             {
                 string connectionstring = Configuracoes.Configuracoes.databaseConn;
 
-                var databaseConnection = new NpgsqlConnection(connectionstring);
+                using var databaseConnection = new NpgsqlConnection(connectionstring);
                 databaseConnection.Open();
 
                 string Datetime = Configuracoes.Configuracoes.DateTimeNowDBFormat();
@@ -82,7 +82,7 @@ namespace MV_V1.DataBase
             {
                 string connectionstring = Configuracoes.Configuracoes.databaseConn;
 
-                var databaseConnection = new NpgsqlConnection(connectionstring);
+                using var databaseConnection = new NpgsqlConnection(connectionstring);
                 List<Relatorio_de_vendas> r = new List<Relatorio_de_vendas>();
 
                 string order = "desc";
@@ -131,7 +131,7 @@ namespace MV_V1.DataBase
             {
                 string connectionstring = Configuracoes.Configuracoes.databaseConn;
 
-                var databaseConnection = new NpgsqlConnection(connectionstring);
+                using var databaseConnection = new NpgsqlConnection(connectionstring);
                 List<Relatorio_de_vendas> r = new List<Relatorio_de_vendas>();
 
                 string order = "desc";

@@ -111,6 +111,9 @@ namespace MV_V1.IORemoto
             this.modbusTCP = new ModbusClient(ipAddress, port);
             this.connected = false;
 
+            this.indexesDigitalInputs = new int[] { 0 };
+            this.indexesDigitalOutputs = new int[] { 0 };
+            this.inputs = new bool[8];
             this.outputs = new bool[8];
         }
 
@@ -119,6 +122,7 @@ namespace MV_V1.IORemoto
         /// </summary>
         public bool Connect() {
             
+            this.modbusTCP.Disconnect();
             this.modbusTCP = new ModbusClient(ipAddress, port);
             this.modbusTCP.ConnectionTimeout = 3000;
 
@@ -156,6 +160,7 @@ namespace MV_V1.IORemoto
 
             if (this.connected) {
                 modbusTCP.Disconnect();
+                this.connected = false;
             }
 
         }

@@ -47,6 +47,7 @@ namespace MV_V1.Model
             }
             else
             {
+                closeManager = false;
                 reInit();
             }
 
@@ -89,8 +90,8 @@ namespace MV_V1.Model
             {
                 if (finished == false)
                 {
-                    finished = true;
                     allowJob = true;
+                    finished = true;
                 }
 
             }

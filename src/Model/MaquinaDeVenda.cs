@@ -34,6 +34,7 @@ namespace MV_V1.Model
             this.largura = largura;
             this.habilitado = habilitado;
             itens = new Item[this.altura, this.largura];
+            TimeoutDrop = new AsyncTimer("TimeoutDrop", 10000);
 
             int[] indexIn = new int[] { 2000 };
             int[] indexOut = new int[] { 2000 };
@@ -74,8 +75,11 @@ namespace MV_V1.Model
             if (x.refrigerador)
             {
                 refrigerador = new Refrigerador(x.indexSaida, x.indexEntrada, x.timeoutControleRefrigerador);
+                refrigerador.StartManagement();
             }
+            StartElevRefrigManager();
             InicializaArray2DItens();
+            ReferenciaElevador();
         }
         public void InicializaMaquinaBancoDeDados()
         {
@@ -314,6 +318,10 @@ namespace MV_V1.Model
                             throw new Exception("Erro para Dropar Item");
                         }
                     }
+                    else
+                    {
+                        throw new Exception("Quantidade Insuficiente do item: " + nome[i]);
+                    }
                     if (aux <= 0)
                     {
                         break;
@@ -366,6 +374,10 @@ namespace MV_V1.Model
                         {
                             throw new Exception("Erro para Dropar Item");
                         }
+                    }
+                    else
+                    {
+                        throw new Exception("Quantidade Insuficiente do item: " + pedidos[i].nomeItem);
                     }
                     if (aux <= 0)
                     {
@@ -523,7 +535,7 @@ namespace MV_V1.Model
             Item item = getItemByID(id);
 
             string[] splited = item.fotoMercadoria.Split('.');
-            string ext = splited[1];
+            string ext = splited[splited.Length - 1];
 
 
             using (WebClient webClient = new WebClient())
@@ -569,7 +581,7 @@ namespace MV_V1.Model
                 for (int i = 0; i < ExtensoesDownload.Count; i++)
                 {
                     string[] splited = ExtensoesDownload[i].Split('.');
-                    string ext = splited[1];
+                    string ext = splited[splited.Length - 1];
 
 
                     using (WebClient webClient = new WebClient())
@@ -698,8 +710,8 @@ namespace MV_V1.Model
                         {
                             splited = item.fotoMercadoria.Split('.');
                             nomesRepetidos.Add(item.nome);
-                            diretorioRepetido.Add(Configuracoes.Configuracoes.pathImagens + @"\" + item.id_maquina.ToString() + "." + splited[1]);
-                            matriz[i, j] = Configuracoes.Configuracoes.pathImagens + @"\" + item.id_maquina.ToString() + "." + splited[1];
+                            diretorioRepetido.Add(Configuracoes.Configuracoes.pathImagens + @"\" + item.id_maquina.ToString() + "." + splited[splited.Length - 1]);
+                            matriz[i, j] = Configuracoes.Configuracoes.pathImagens + @"\" + item.id_maquina.ToString() + "." + splited[splited.Length - 1];
                         }
 
                     }
@@ -782,6 +794,7 @@ namespace MV_V1.Model
             }
             Mercadorias_por_produto.SendQuantidadeDB(id_maquina, quantidade);
             item.quantidade = quantidade;
+            item.disponivel = quantidade > 0;
         }
 
         public List<Pedido> GetItensInfo()
@@ -854,7 +867,7 @@ namespace MV_V1.Model
 
         public void ManutMotor(int index, bool sinal)
         {
-            if (index < 0 || index > altura * largura)
+            if (index < 0 || index >= altura * largura)
             {
                 throw new Exception("Index Invalido");
             }
@@ -863,7 +876,7 @@ namespace MV_V1.Model
         public void ManutMotor(int altura, int largura, bool sinal)
         {
             int index = this.CalculaAutomaticoIndex(altura, largura);
-            if (index < 0 || index > this.altura * this.largura)
+            if (index < 0 || index >= this.altura * this.largura)
             {
                 throw new Exception("Index Invalido");
             }
@@ -871,7 +884,7 @@ namespace MV_V1.Model
         }
         public bool ManutSinalMotor(int index)
         {
-            if (index < 0 || index > altura * largura)
+            if (index < 0 || index >= altura * largura)
             {
                 throw new Exception("Index Invalido");
             }

@@ -104,6 +104,7 @@ namespace MV_V1.Tests
         [Fact]
         public void Abastecimento_salva_reposicao_e_retirada_e_Retirar_Item_esvazia_a_posicao()
         {
+            Executar("UPDATE mercadorias SET foto_mercadoria = 'sem_foto.png' WHERE id = 3");
             Ui.Rodar(() =>
             {
                 FormAbastecimento form = new FormAbastecimento(Iniciar(), "operador");
@@ -138,6 +139,7 @@ namespace MV_V1.Tests
         [Fact]
         public void Editar_item_salva_quantidade_e_o_preco_em_todas_as_posicoes_da_mercadoria()
         {
+            Executar("UPDATE mercadorias SET foto_mercadoria = 'sem_foto.png' WHERE id = 1");
             Ui.Rodar(() =>
             {
                 FormEditarItens form = new FormEditarItens(Iniciar(), "admin");
@@ -149,6 +151,7 @@ namespace MV_V1.Tests
                     Ui.Clicar(Ui.Botao(tela, "Confirmar"));
                 });
                 Ui.Clicar(Posicao(form, 0, 0));
+                Assert.True(form.IsDisposed);
 
                 Assert.StartsWith("DialogSucesso: Item Atualizado com Sucesso!", Assert.Single(Ui.Mensagens));
                 Assert.Equal("0 0 6 4|1 0 3 4", Executar("SELECT string_agg(concat_ws(' ', linha, coluna, quantidade_atual_da_mercadoria, preco), '|' ORDER BY linha) FROM mercadorias_por_produtos WHERE produto_id = 1 AND mercadoria_id = 1"));
@@ -182,6 +185,26 @@ namespace MV_V1.Tests
                 Assert.Equal("DialogErro: Falha ao Cadastrar Item  Informe o preço do item.", Ui.Mensagens[0]);
                 Assert.Equal(3, Ui.Mensagens.Count);
                 Assert.Equal("4 0 4.75 0 2|1 0 3.5 1 2", Executar("SELECT string_agg(concat_ws(' ', mercadoria_id, quantidade_atual_da_mercadoria, preco, linha, coluna), '|' ORDER BY id) FROM mercadorias_por_produtos WHERE produto_id = 1 AND id > 4"));
+            });
+        }
+
+        [Fact]
+        public void Abastecer_posicao_vazia_cadastra_mercadoria_nova_com_o_preco_digitado()
+        {
+            Ui.Rodar(() =>
+            {
+                FormAbastecerPosicaoVazia form = new FormAbastecerPosicaoVazia(Iniciar(), 0, 2);
+                form.Show();
+                Ui.Clicar(Ui.Botao(form, "Agua"));
+                Ui.Clicar(Ui.Botao(form, "Chocolate"));
+                Ui.Clicar(MaisOuMenos(form, DockStyle.Right));
+                Ui.Clicar(Ui.Botao(form, "Confirmar"));
+                form.txtPreco.Text = "4.75";
+                Ui.Clicar(Ui.Botao(form, "Confirmar"));
+
+                Assert.StartsWith("DialogErro: Falha ao Abastecer Item", Ui.Mensagens[0]);
+                Assert.StartsWith("DialogSucesso: Item Adicionado com Sucesso!", Ui.Mensagens[1]);
+                Assert.Equal("4 1 4.75 0 2", Executar("SELECT concat_ws(' ', mercadoria_id, quantidade_atual_da_mercadoria, preco, linha, coluna) FROM mercadorias_por_produtos WHERE id > 6"));
             });
         }
 

@@ -75,6 +75,8 @@ namespace MV_V1.Tests
         [Fact]
         public void Finalizar_confere_o_estoque_no_banco_e_lista_itens_e_total()
         {
+            // A foto da Agua falta no storage: as telas abrem sem a imagem
+            Executar("UPDATE mercadorias SET foto_mercadoria = 'sem_foto.png' WHERE id = 1");
             Ui.Rodar(() =>
             {
                 FormCriarPedido form = AbrirPedido(Iniciar());
@@ -124,8 +126,11 @@ namespace MV_V1.Tests
                     Ui.Clicar(Ui.Botao(pagamento, "btnFinalizarPedido"));
                     Assert.Contains("Processando Pagamento ...", Ui.Textos(pagamento));
                     Ui.Esperar(() => Application.OpenForms.OfType<FormCriarPedido>().Any(f => f != form && f.Visible), 30000);
+                    Assert.Single(Application.OpenForms.Cast<Form>(), f => f.Visible);
                 });
 
+                Assert.True(form.IsDisposed);
+                Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f is FormFinalizarPedido || f is Pagamento);
                 Assert.Equal(new[] { "DialogErro: Selecione uma forma de pagamento antes de finalizar o pedido.  ", "DialogErro: Informe seu CPF antes de finalizar o pedido.  " }, Ui.Mensagens);
                 Assert.Equal(6L, Executar("SELECT sum(quantidade_atual_da_mercadoria) FROM mercadorias_por_produtos WHERE produto_id = 1 AND mercadoria_id = 1"));
                 Assert.Equal("1 2 7", Executar("SELECT concat_ws(' ', mercadoria_id, quantidade, preco_pago) FROM relatorio_de_vendas"));

@@ -6,6 +6,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace MV_V1.Tests
@@ -31,7 +32,7 @@ namespace MV_V1.Tests
         {
             string config = "{\"altura\": 1, \"largura\": 2, \"port_modbus\": 5030, \"indexesDigitalInput\": [0], \"indexesDigitalOutput\": [0]}";
             Process modulo = IniciarModulo(config);
-            ModBusConn io = new ModBusConn("127.0.0.1", 5030, new[] { 0 }, new[] { 0 });
+            ModBusConn io = new ModBusConn("127.0.0.1", 5030);
             Ui.Rodar(() =>
             {
                 try
@@ -55,6 +56,37 @@ namespace MV_V1.Tests
                     if (!modulo.HasExited) modulo.Kill();
                 }
             });
+        }
+
+        [Fact]
+        public void Pedido_dispensa_o_item_reposto_na_edicao_e_recusa_alem_do_estoque_sem_travar()
+        {
+            MaquinaDeVenda mv = Iniciar();
+            mv.CadastrarItem(4, 0, 4.5f, 0, 2);
+            mv.InicializaMercadorias(false);
+            mv.AtualizarQuantidadeItem(mv.getItem(0, 2).id_maquina, 1);
+            Func<Task> comprar = () =>
+            {
+                Task compra = Task.Run(() => mv.Pedido(new List<Pedido> { new Pedido(4, "Chocolate", "", 1, 4.5f) }));
+                Assert.True(((IAsyncResult)compra).AsyncWaitHandle.WaitOne(15000));
+                return compra;
+            };
+
+            Assert.Null(comprar().Exception);
+            Assert.Equal(0, Executar("SELECT quantidade_atual_da_mercadoria FROM mercadorias_por_produtos WHERE produto_id = 1 AND mercadoria_id = 4"));
+            Assert.Equal("Quantidade Insuficiente do item: Chocolate", comprar().Exception.InnerException.Message);
+        }
+
+        [Fact]
+        public void Timer_reiniciado_logo_apos_fechado_ainda_expira()
+        {
+            AsyncTimer timer = new AsyncTimer("TimeoutElevador", 300);
+            timer.startTimer();
+            timer.closeTimer();
+            timer.startTimer();
+            DateTime limite = DateTime.Now.AddSeconds(3);
+            while (!timer.finished && DateTime.Now < limite) Thread.Sleep(50);
+            Assert.True(timer.isAllowable());
         }
 
         [Fact]

@@ -59,14 +59,9 @@ namespace MV_V1.View.Admin
             TableLayoutPanel canvas = LayoutTablePanel.tableLayout(2,1);
             canvas.BackColor = Color.FromArgb(65, 224, 163);
 
-            // The picture is downloaded synchronously while the form is being constructed. A null
-            // link is replaced with an empty string before the request is made.
-            var webClient = new WebClient();
-            byte[] imageBytes = webClient.DownloadData(item.GetLinkImagem() ?? "");
-            // The stream is left open because GDI+ needs the source stream for as long as the
-            // Image is in use.
-            var imagemS = new MemoryStream(imageBytes);
-            Image imageFromWeb = Image.FromStream(imagemS);
+            // The picture is downloaded synchronously while the form is being constructed. Without
+            // it (no link, a broken link or no network) the form opens with no picture.
+            Image imageFromWeb = Imagens.baixar(item.GetLinkImagem());
             Panel imagem = new Panel()
             {
                 Dock = DockStyle.Fill,

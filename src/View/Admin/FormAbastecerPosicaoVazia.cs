@@ -61,10 +61,7 @@ namespace MV_V1.View.Admin
 
             foreach (Mercadorias mercadoria in mercadorias)
             {
-                WebClient client = new WebClient();
-                byte[] imageBytes = client.DownloadData(Configuracoes.Configuracoes.urlBaseStorageSite+"/"+ mercadoria.foto_mercadoria);
-                var ms = new System.IO.MemoryStream(imageBytes);
-                Image image = Image.FromStream(ms);
+                Image image = Imagens.baixar(Configuracoes.Configuracoes.urlBaseStorageSite+"/"+ mercadoria.foto_mercadoria);
 
                 Button btnMercadoria = new Button();
                 btnMercadoria.Name = mercadoria.mercadoria;
@@ -193,12 +190,16 @@ namespace MV_V1.View.Admin
             {
                 try
                 {
+                    if (mercadoriaSelecionada != null && txtPreco.Enabled)
+                    {
+                        float.TryParse(txtPreco.Text, out preco);
+                    }
                     if (mercadoriaSelecionada != null && int.Parse(quantidade.Text) > 0 && preco>0)
                     {
                         //OBTEM INFORMAÇÕES DO BANCO
-                        Item itemDoOBanco = maquinaDeVenda.getAllItensByMercadoriaID(mercadoriaSelecionada.Id).First();
+                        Item itemDoOBanco = maquinaDeVenda.getAllItensByMercadoriaID(mercadoriaSelecionada.Id).FirstOrDefault();
 
-                        if (itemDoOBanco.cadastrado == false)
+                        if (itemDoOBanco == null || itemDoOBanco.cadastrado == false)
                         {
                             maquinaDeVenda.CadastrarItem(mercadoriaSelecionada.Id, int.Parse(quantidade.Text), float.Parse(txtPreco.Text), linhaItem, colunaItem);
                         }

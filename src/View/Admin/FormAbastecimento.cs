@@ -150,7 +150,7 @@ namespace MV_V1.View.Admin
             Application.DoEvents();
             FormHomeAdmin form = new FormHomeAdmin(this.maquinaDeVenda, this.nivelAcesso);
             form.Show();
-            this.Hide();
+            this.Close();
         }
         private List<Control> controlesPainelConteudo()
         {
@@ -185,10 +185,7 @@ namespace MV_V1.View.Admin
                     Item item = maquinaDeVenda.getItem(linha, coluna);
                     if (!item.nome.Equals("invalido"))
                     {
-                        WebClient client = new WebClient();
-                        byte[] imageBytes = client.DownloadData(item.GetLinkImagem());
-                        var ms = new System.IO.MemoryStream(imageBytes);
-                        Image image = Image.FromStream(ms);
+                        Image image = Imagens.baixar(item.GetLinkImagem());
 
                         Button BotaoMatriz = new Button()
                         {
@@ -212,7 +209,7 @@ namespace MV_V1.View.Admin
                         };
                         //defini efeito visuai da cor ao mouse sair deste botao
                         BotaoMatriz.MouseLeave += delegate (object sender, EventArgs e) {
-                            BotaoMatriz.BackColor = Color.FromArgb(65, 224, 163);
+                            BotaoMatriz.BackColor = Color.Transparent;
                         };
                         //defini efeito visuai da cor ao mouse clicar neste botao
                         BotaoMatriz.MouseDown += delegate (object sender, MouseEventArgs e) {
@@ -268,7 +265,7 @@ namespace MV_V1.View.Admin
                 Application.DoEvents();
                 FormAbastecimento form = new FormAbastecimento(maquinaDeVenda,nivelAcesso);
                 form.Show();
-                this.Hide();
+                this.Close();
             };
             
         } 
@@ -283,7 +280,7 @@ namespace MV_V1.View.Admin
                 Application.DoEvents();
                 FormAbastecimento form = new FormAbastecimento(maquinaDeVenda, nivelAcesso);
                 form.Show();
-                this.Hide();
+                this.Close();
 
             };
         } 

@@ -93,7 +93,7 @@ namespace MV_V1.View.Admin
             Application.DoEvents();
             FormHomeAdmin form = new FormHomeAdmin(this.maquinaDeVenda, this.nivelAcesso);
             form.Show();
-            this.Hide();
+            this.Close();
         }
         public Label nomesConfig(string texto)
         {

@@ -48,10 +48,7 @@ namespace MV_V1.View.Admin
             table2Lines.BackColor = Color.FromArgb(65, 224, 163);
 
             // Imagem do produto
-            WebClient wc = new WebClient();
-            var bytes = wc.DownloadData(this.item.GetLinkImagem() ?? "");
-            MemoryStream ms = new MemoryStream(bytes);
-            var image = Image.FromStream(ms);
+            var image = Imagens.baixar(this.item.GetLinkImagem());
             Panel panelImagem = new Panel();
             panelImagem.Dock = DockStyle.Fill;
             panelImagem.BackgroundImage = image;

@@ -147,10 +147,7 @@ namespace MV_V1.View.Admin
                     Item item = this.maquinaDeVenda.getItem(i, j);
                     if(!item.nome.Equals("invalido"))
                     {
-                        WebClient wc = new WebClient();
-                        var bytes = wc.DownloadData(item.GetLinkImagem());
-                        MemoryStream ms = new MemoryStream(bytes);
-                        var image = Image.FromStream(ms);
+                        var image = Imagens.baixar(item.GetLinkImagem());
                         Button BotaoMatriz = new Button();
                         BotaoMatriz.BackgroundImage = image;
                         BotaoMatriz.BackgroundImageLayout = ImageLayout.Zoom; // Para ajustar a imagem automaticamente
@@ -205,7 +202,7 @@ namespace MV_V1.View.Admin
 
                 FormEditarItens formEditarItens = new FormEditarItens(maquinaDeVenda, this.nivelAcesso);
                 formEditarItens.Show();
-                this.Hide();
+                this.Close();
             };
         }
         private EventHandler selecionaItemVazio(int linhaItem, int colunaItem)
@@ -219,7 +216,7 @@ namespace MV_V1.View.Admin
 
                 FormEditarItens formEditarItens = new FormEditarItens(maquinaDeVenda, this.nivelAcesso);
                 formEditarItens.Show();
-                this.Hide();
+                this.Close();
             };
         }
 
@@ -229,7 +226,7 @@ namespace MV_V1.View.Admin
             Application.DoEvents();
             FormHomeAdmin formHomeAdmin = new FormHomeAdmin(maquinaDeVenda, this.nivelAcesso);
             formHomeAdmin.Show();
-            this.Hide();
+            this.Close();
         }
         
     }

@@ -65,10 +65,7 @@ namespace MV_V1.View.Admin
             resultEsquerda.HorizontalScroll.Enabled = false;
             foreach (Mercadorias m in mercadorias)
             {
-                WebClient wc = new WebClient();
-                var bytes = wc.DownloadData(Configuracoes.Configuracoes.urlBaseStorageSite+"/"+m.foto_mercadoria);
-                MemoryStream ms = new MemoryStream(bytes);
-                var image = Image.FromStream(ms);
+                var image = Imagens.baixar(Configuracoes.Configuracoes.urlBaseStorageSite+"/"+m.foto_mercadoria);
                 Button itemESQ = new Button();
                 itemESQ.Name = m.mercadoria ?? "";
                 itemESQ.Size = new System.Drawing.Size(150, 150);
@@ -181,7 +178,7 @@ namespace MV_V1.View.Admin
                 }
                 else
                 {
-                    if (preco == 0)
+                    if (mercadoriaSelecionada != null && preco == 0)
                     {
                         DialogErro de = new DialogErro("Falha ao Cadastrar Item", "Informe o preço do item.");
                         de.ShowDialog();

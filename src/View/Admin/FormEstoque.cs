@@ -43,11 +43,7 @@ namespace MV_V1.View.Admin
             flowProduto.BackColor = Color.FromArgb(65, 224, 163);
                 foreach ( Pedido item in itens )
                 {
-                    WebClient webClient = new WebClient();
-                    byte[] imageBytes = webClient.DownloadData(item.linkImagem ?? "");
-
-                    MemoryStream ms = new MemoryStream(imageBytes);
-                    System.Drawing.Image image = System.Drawing.Image.FromStream(ms);
+                    System.Drawing.Image image = Imagens.baixar(item.linkImagem);
 
                 Button botaoProduto = new Button();
                         botaoProduto.Name = item.nomeItem;
@@ -128,7 +124,7 @@ namespace MV_V1.View.Admin
 
             FormHomeAdmin FormAdmin = new FormHomeAdmin(maquinaDeVenda, nivelAcesso);
             FormAdmin.Show();
-            this.Hide();
+            this.Close();
         }
     }
 }

@@ -57,6 +57,7 @@ namespace MV_V1.View.Admin
         {
             DialogCarregando carregar = new DialogCarregando(300);
             carregar.ShowDialog();
+            carregar.Dispose();
 
             System.Windows.Forms.Application.DoEvents();
 
@@ -206,6 +207,7 @@ namespace MV_V1.View.Admin
         {
             DialogCarregando carregar = new DialogCarregando(300);
             carregar.ShowDialog();
+            carregar.Dispose();
 
             System.Windows.Forms.Application.DoEvents();
 
@@ -218,6 +220,7 @@ namespace MV_V1.View.Admin
         {
             DialogCarregando carregar = new DialogCarregando(300);
             carregar.ShowDialog();
+            carregar.Dispose();
 
             System.Windows.Forms.Application.DoEvents();
 
@@ -230,6 +233,7 @@ namespace MV_V1.View.Admin
         {
             DialogCarregando carregar = new DialogCarregando(300);
             carregar.ShowDialog();
+            carregar.Dispose();
 
             System.Windows.Forms.Application.DoEvents();
 
@@ -242,6 +246,7 @@ namespace MV_V1.View.Admin
         {
             DialogCarregando carregar = new DialogCarregando(300);
             carregar.ShowDialog();
+            carregar.Dispose();
 
             System.Windows.Forms.Application.DoEvents();
 
@@ -254,6 +259,7 @@ namespace MV_V1.View.Admin
         {
             DialogCarregando carregar = new DialogCarregando(300);
             carregar.ShowDialog();
+            carregar.Dispose();
 
             System.Windows.Forms.Application.DoEvents();
 
@@ -266,6 +272,7 @@ namespace MV_V1.View.Admin
         {
             DialogCarregando carregar = new DialogCarregando(300);
             carregar.ShowDialog();
+            carregar.Dispose();
 
             System.Windows.Forms.Application.DoEvents();
 

@@ -210,7 +210,7 @@ namespace MV_V1.View.Admin
                         maquinaDeVenda.CalibrarMotor(i, j);
                         foreach (Button control in botoesDeControle)
                         {
-                            control.Enabled = true;
+                            control.Enabled = !control.Name.StartsWith("status_");
                         }
                     }
                     catch (Exception err)
@@ -222,7 +222,7 @@ namespace MV_V1.View.Admin
                     {
                         foreach (Button control in botoesDeControle)
                         {
-                            control.Enabled = true;
+                            control.Enabled = !control.Name.StartsWith("status_");
                         }
                     }
                 }
@@ -230,7 +230,7 @@ namespace MV_V1.View.Admin
                 {
                     foreach (Button control in botoesDeControle)
                     {
-                        control.Enabled = true;
+                        control.Enabled = !control.Name.StartsWith("status_");
                     }
                 }
             };
@@ -244,6 +244,7 @@ namespace MV_V1.View.Admin
                 {
                     try
                     {
+                        maquinaDeVenda.ManutMotor(i, j, !motor);
                         foreach (Button control in botoesDeControle)
                         {
                             if (!control.Name.Contains($"btn_lig_deslig_{i}_{j}"))
@@ -255,7 +256,6 @@ namespace MV_V1.View.Admin
                                 control.BackColor = Color.FromArgb(38, 181, 126);
                             }
                         }
-                        maquinaDeVenda.ManutMotor(i, j, !motor);
                         motor = true;
                     }
                     catch (Exception)
@@ -272,7 +272,7 @@ namespace MV_V1.View.Admin
                         motor = false;
                         foreach (Button control in botoesDeControle)
                         {
-                            control.Enabled = true;
+                            control.Enabled = !control.Name.StartsWith("status_");
                             if (control.Name.Equals($"status_{i}_{j}"))
                             {
                                 control.BackColor = Color.FromArgb(234, 9, 61);

@@ -220,13 +220,14 @@ namespace MV_V1.View.Admin
         {
             DialogCarregando dialogCarregando = new DialogCarregando(300);
             dialogCarregando.ShowDialog();
+            dialogCarregando.Dispose();
 
             Application.DoEvents();
 
             FormHomeAdmin formHomeAdmin = new FormHomeAdmin(maquinaDeVenda, nivelAcesso);
             formHomeAdmin.Show();
 
-            this.Hide();
+            this.Close();
         }
 
         protected override void Dispose(bool disposing)

@@ -174,7 +174,9 @@ namespace MV_V1.View.Usuario
                 timerProtetorDeTela.Enabled = false;
                 FormFinalizarPedido finalizarPedido = new FormFinalizarPedido(maquinaDeVenda, listaPedidos, this);
                 finalizarPedido.ShowDialog();
-                timerProtetorDeTela.Enabled = true;
+                finalizarPedido.Dispose();
+                if (!Visible) Dispose(); // pedido pago: o Pagamento abriu um novo FormCriarPedido
+                timerProtetorDeTela.Enabled = !IsDisposed;
             }
             catch (Exception ex)
             {
@@ -249,10 +251,7 @@ namespace MV_V1.View.Usuario
                 //carrega imagem
                 PictureBox pictureBoxItem = new PictureBox();
                 pictureBoxItem.Dock = DockStyle.Fill;
-                WebClient client = new WebClient();
-                byte[] data = client.DownloadData(listaPedidos[i].linkImagem ?? "");
-                MemoryStream stream = new MemoryStream(data);
-                Image image = Image.FromStream(stream);
+                Image image = Imagens.baixar(listaPedidos[i].linkImagem);
                 pictureBoxItem.BackgroundImage = image;
                 pictureBoxItem.BackgroundImageLayout = ImageLayout.Zoom;
 
@@ -275,7 +274,7 @@ namespace MV_V1.View.Usuario
 
                 tableLayoutItens.Controls.Add(tableLayoutDados, 1, 0);
                 tableLayoutItens.Dock = DockStyle.Top;
-                tableLayout.Controls.Add(tableLayoutItens, 1, 1);
+                tableLayout.Controls.Add(tableLayoutItens, 0, i);
 
             }
             return tableLayout;
@@ -299,10 +298,7 @@ namespace MV_V1.View.Usuario
                 if (itemInfo.nomeItem.ToLower() != "invalido")
                 {
 
-                    WebClient client = new WebClient();
-                    byte[] data = client.DownloadData(itemInfo.linkImagem ?? "");
-                    MemoryStream stream = new MemoryStream(data);
-                    Image image = Image.FromStream(stream);
+                    Image image = Imagens.baixar(itemInfo.linkImagem);
 
 
                     if (itemInfo.quantidade != 0)
@@ -336,6 +332,7 @@ namespace MV_V1.View.Usuario
 
                         TextBox txtBoxQuantidade = new TextBox();
                         txtBoxQuantidade.Name = "quantidade_" + itemInfo.nomeItem + "_" + itemInfo.linkImagem;
+                        txtBoxQuantidade.Tag = itemInfo.nomeItem;
 
                         txtBoxQuantidade.Multiline = true;
                         txtBoxQuantidade.ReadOnly = true;
@@ -432,7 +429,7 @@ namespace MV_V1.View.Usuario
             {
                 if (int.Parse(textBox.Text) > 0)
                 {
-                    List<Item> listaItems = maquinaDeVenda.getItemByName(textBox.Name.Split('_')[1]);
+                    List<Item> listaItems = maquinaDeVenda.getItemByName((string)textBox.Tag);
                     if (listaItems.Count > 0)
                     {
                         Item item = listaItems.First();

@@ -52,10 +52,7 @@ namespace MV_V1.View.Usuario
                 //carrega imagem
                 PictureBox pictureBoxItem = new PictureBox();
                 pictureBoxItem.Dock = DockStyle.Fill;
-                WebClient client = new WebClient();
-                byte[] data = client.DownloadData(listaPedidos[i].linkImagem ?? "");
-                MemoryStream stream = new MemoryStream(data);
-                Image image = Image.FromStream(stream);
+                Image image = Imagens.baixar(listaPedidos[i].linkImagem);
                 pictureBoxItem.BackgroundImage = image;
                 pictureBoxItem.BackgroundImageLayout = ImageLayout.Zoom;
 
@@ -79,7 +76,7 @@ namespace MV_V1.View.Usuario
                 tableLayoutItens.Controls.Add(tableLayoutDados, 1, 0);
                 tableLayoutItens.Dock = DockStyle.Top;
 
-                tableLayout.Controls.Add(tableLayoutItens, 1, 1);
+                tableLayout.Controls.Add(tableLayoutItens, 0, i);
 
             }
             return tableLayout;
@@ -131,6 +128,7 @@ namespace MV_V1.View.Usuario
         {
             Pagamento pagamento = new Pagamento(maquinaDeVenda, listaPedidos, precoTotal, formCriarPedido, this);
             pagamento.ShowDialog();
+            pagamento.Dispose();
 
         }
         private void voltarCriarPedido(object sender, EventArgs e)

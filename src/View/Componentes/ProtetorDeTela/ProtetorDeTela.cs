@@ -43,6 +43,7 @@ namespace MV_V1.View.Componentes.ProtetorDeTela
         {
             DialogCarregando dialog = new DialogCarregando(300);
             dialog.ShowDialog();
+            dialog.Dispose();
             Application.DoEvents();
             FormCriarPedido formCriarPedido = new FormCriarPedido(maquinaDeVenda);
             formCriarPedido.Show();
