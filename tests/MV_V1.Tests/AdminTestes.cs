@@ -191,6 +191,7 @@ namespace MV_V1.Tests
         [Fact]
         public void Abastecer_posicao_vazia_cadastra_mercadoria_nova_com_o_preco_digitado()
         {
+            Executar("UPDATE mercadorias SET foto_mercadoria = 'sem_foto.png' WHERE id = 4");
             Ui.Rodar(() =>
             {
                 FormAbastecerPosicaoVazia form = new FormAbastecerPosicaoVazia(Iniciar(), 0, 2);
