@@ -8,8 +8,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using WinFormAnimation;
-using System.Net;
-using System.IO;
 
 namespace MV_V1.View.Admin
 {

@@ -5,8 +5,6 @@ using MV_V1.View.Layouts;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.IO;
-using System.Net;
 using System.Windows.Forms;
 using static MV_V1.Configuracoes.Configuracoes;
 

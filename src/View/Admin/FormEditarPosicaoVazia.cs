@@ -11,8 +11,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using WinFormAnimation;
-using System.Net;
-using System.IO;
 
 
 namespace MV_V1.View.Admin

@@ -9,10 +9,8 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
-using System.IO;
 using System.Linq;
 using System.Linq.Expressions;
-using System.Net;
 using System.Windows.Forms;
 
 namespace MV_V1.View.Usuario
