@@ -104,7 +104,7 @@ namespace MV_V1.DataBase
         {
             try
             {
-                Produtos p1 = new Produtos();
+                Produtos produto = new Produtos();
                 string connectionstring = Configuracoes.Configuracoes.databaseConn;
 
                 using var databaseConnection = new NpgsqlConnection(connectionstring);
@@ -121,10 +121,10 @@ namespace MV_V1.DataBase
                 {
                     Produtos p = new Produtos((long)datareader[0], (string)datareader[1], (string)datareader[2], (bool)datareader[3], (string)datareader[4], (string)datareader[5], (long)datareader[6], (string)datareader[7], (long)datareader[8], (long)datareader[9], (long)datareader[10], (DateTime)datareader[11], (DateTime)datareader[12], (string)datareader[13]);
 
-                    p1 = new Produtos(p);
+                    produto = new Produtos(p);
                 }
                 databaseConnection.Close();
-                return p1;
+                return produto;
             }
             catch (Exception e)
             {

@@ -238,8 +238,8 @@ namespace MV_V1.IORemoto
             if (!this.management)
             {
                 this.management = true;
-                System.Threading.Thread t1 = new System.Threading.Thread(new System.Threading.ThreadStart(() => manageConnection()));
-                t1.Start();
+                System.Threading.Thread thread = new System.Threading.Thread(new System.Threading.ThreadStart(() => manageConnection()));
+                thread.Start();
 
             }
         }

@@ -42,8 +42,8 @@ namespace MV_V1.Model
                 reInit();
                 
                 management = true;
-                System.Threading.Thread x = new System.Threading.Thread(() => ManageTimer());
-                x.Start();
+                System.Threading.Thread thread = new System.Threading.Thread(() => ManageTimer());
+                thread.Start();
             }
             else
             {

@@ -52,29 +52,29 @@ namespace MV_V1.Model
 
         public void InicializaMaquinaArquivo()
         {
-            MVConfig x = new MVConfig();
-            x.initializeByFile("C:\\Users\\nome\\Desktop\\MaquinaDeVenda\\MVConfig.json");
-            this.config = x;
+            MVConfig mvConfig = new MVConfig();
+            mvConfig.initializeByFile("C:\\Users\\nome\\Desktop\\MaquinaDeVenda\\MVConfig.json");
+            this.config = mvConfig;
             this.nome = "TESTES";
-            this.altura = x.altura;
-            this.largura = x.largura;
-            TimeoutDrop = new AsyncTimer("TimeoutDrop", x.timeoutDropItem);
+            this.altura = mvConfig.altura;
+            this.largura = mvConfig.largura;
+            TimeoutDrop = new AsyncTimer("TimeoutDrop", mvConfig.timeoutDropItem);
 
-            this.itens = new Item[x.altura, x.largura];
+            this.itens = new Item[mvConfig.altura, mvConfig.largura];
             this.habilitado = true;
-            IO_Remoto = new ModBusConn(x.ip_modbus, x.port_modbus, x.indexesDigitalInput, x.indexesDigitalOutput);
+            IO_Remoto = new ModBusConn(mvConfig.ip_modbus, mvConfig.port_modbus, mvConfig.indexesDigitalInput, mvConfig.indexesDigitalOutput);
             IO_Remoto.Connect();
             IO_Remoto.startManagement();
-            elevadorPresente = x.elevador;
-            if (x.elevador)
+            elevadorPresente = mvConfig.elevador;
+            if (mvConfig.elevador)
             {
-                elevador = new Elevador(altura, x.indexEntradasElevador, x.indexSubir, x.indexDescer, x.timeoutMovElevador);
+                elevador = new Elevador(altura, mvConfig.indexEntradasElevador, mvConfig.indexSubir, mvConfig.indexDescer, mvConfig.timeoutMovElevador);
 
             }
-            refrigeradorPresente = x.refrigerador;
-            if (x.refrigerador)
+            refrigeradorPresente = mvConfig.refrigerador;
+            if (mvConfig.refrigerador)
             {
-                refrigerador = new Refrigerador(x.indexSaida, x.indexEntrada, x.timeoutControleRefrigerador);
+                refrigerador = new Refrigerador(mvConfig.indexSaida, mvConfig.indexEntrada, mvConfig.timeoutControleRefrigerador);
                 refrigerador.StartManagement();
             }
             StartElevRefrigManager();
@@ -89,27 +89,27 @@ namespace MV_V1.Model
                 Produtos prod = Produtos.CreateByDB(nomeArquivo);
                 this.id = prod.id;
                 this.nome = prod.nome;
-                MVConfig x = MVConfig.CreateByText(prod.configuracoes);
-                this.config = x;
-                this.altura = x.altura;
-                this.largura = x.largura;
-                TimeoutDrop = new AsyncTimer("TimeoutDrop", x.timeoutDropItem);
+                MVConfig mvConfig = MVConfig.CreateByText(prod.configuracoes);
+                this.config = mvConfig;
+                this.altura = mvConfig.altura;
+                this.largura = mvConfig.largura;
+                TimeoutDrop = new AsyncTimer("TimeoutDrop", mvConfig.timeoutDropItem);
 
-                this.itens = new Item[x.altura, x.largura];
+                this.itens = new Item[mvConfig.altura, mvConfig.largura];
                 this.habilitado = true;
-                IO_Remoto = new ModBusConn(x.ip_modbus, x.port_modbus, x.indexesDigitalInput, x.indexesDigitalOutput);
+                IO_Remoto = new ModBusConn(mvConfig.ip_modbus, mvConfig.port_modbus, mvConfig.indexesDigitalInput, mvConfig.indexesDigitalOutput);
                 IO_Remoto.Connect();
                 IO_Remoto.startManagement();
-                elevadorPresente = x.elevador;
-                if (x.elevador)
+                elevadorPresente = mvConfig.elevador;
+                if (mvConfig.elevador)
                 {
-                    elevador = new Elevador(altura, x.indexEntradasElevador, x.indexSubir, x.indexDescer, x.timeoutMovElevador);
+                    elevador = new Elevador(altura, mvConfig.indexEntradasElevador, mvConfig.indexSubir, mvConfig.indexDescer, mvConfig.timeoutMovElevador);
 
                 }
-                refrigeradorPresente = x.refrigerador;
-                if (x.refrigerador)
+                refrigeradorPresente = mvConfig.refrigerador;
+                if (mvConfig.refrigerador)
                 {
-                    refrigerador = new Refrigerador(x.indexSaida, x.indexEntrada, x.timeoutControleRefrigerador);
+                    refrigerador = new Refrigerador(mvConfig.indexSaida, mvConfig.indexEntrada, mvConfig.timeoutControleRefrigerador);
                     refrigerador.StartManagement();
                 }
                 StartElevRefrigManager();
@@ -406,8 +406,8 @@ namespace MV_V1.Model
             if (gerenciaElevRefrig == false)
             {
                 gerenciaElevRefrig = true;
-                System.Threading.Thread x = new System.Threading.Thread(() => ManageElevRefrig());
-                x.Start();
+                System.Threading.Thread thread = new System.Threading.Thread(() => ManageElevRefrig());
+                thread.Start();
             }
         }
 

@@ -102,8 +102,8 @@ namespace MV_V1.Model
             if (!management)
             {
                 management = true;
-                System.Threading.Thread t1 = new System.Threading.Thread(new System.Threading.ThreadStart(() => Management()));
-                t1.Start();
+                System.Threading.Thread thread = new System.Threading.Thread(new System.Threading.ThreadStart(() => Management()));
+                thread.Start();
 
             }
         }

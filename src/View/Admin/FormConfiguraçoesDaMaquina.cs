@@ -104,19 +104,19 @@ namespace MV_V1.View.Admin
         }
        public TextBox novaTextbox(int indice, string texto)
         {
-            TextBox txt1= new TextBox();
-            txt1.Text = texto;
-            txt1.Multiline = false;
-            txt1.Dock= DockStyle.Fill;
-            txt1.Enabled = false;
-            txt1.ReadOnly = true;
-            txt1.Font=new Font(Fonte.fonte,18);
-            txt1.TextAlign = HorizontalAlignment.Center;
-            txt1.ForeColor = System.Drawing.Color.White;
-            txt1.BackColor = System.Drawing.Color.FromArgb(65, 224, 163);
+            TextBox textBox= new TextBox();
+            textBox.Text = texto;
+            textBox.Multiline = false;
+            textBox.Dock= DockStyle.Fill;
+            textBox.Enabled = false;
+            textBox.ReadOnly = true;
+            textBox.Font=new Font(Fonte.fonte,18);
+            textBox.TextAlign = HorizontalAlignment.Center;
+            textBox.ForeColor = System.Drawing.Color.White;
+            textBox.BackColor = System.Drawing.Color.FromArgb(65, 224, 163);
 
             
-            return txt1;
+            return textBox;
         }
     }
 }

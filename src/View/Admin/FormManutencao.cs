@@ -134,14 +134,14 @@ namespace MV_V1.View.Admin
                     TableLayoutPanel table = LayoutTablePanel.tableLayout(1, 3);
                     table.Size = new Size(200, 200);
 
-                    Button btnLigarMotor = Botoes.botaoPadrao();
-                    btnLigarMotor.Dock = DockStyle.Fill;
-                    btnLigarMotor.Name = $"btn_calibrar_{i}_{j}";
-                    btnLigarMotor.Text = "Calibrar Motor";
-                    btnLigarMotor.Font = new Font(Fonte.fonte, 10);
-                    btnLigarMotor.ForeColor = Color.White;
-                    btnLigarMotor.BackColor = Color.FromArgb(27, 117, 208);
-                    btnLigarMotor.Click += calibrarMotor(i, j).Invoke;
+                    Button btnCalibrarMotor = Botoes.botaoPadrao();
+                    btnCalibrarMotor.Dock = DockStyle.Fill;
+                    btnCalibrarMotor.Name = $"btn_calibrar_{i}_{j}";
+                    btnCalibrarMotor.Text = "Calibrar Motor";
+                    btnCalibrarMotor.Font = new Font(Fonte.fonte, 10);
+                    btnCalibrarMotor.ForeColor = Color.White;
+                    btnCalibrarMotor.BackColor = Color.FromArgb(27, 117, 208);
+                    btnCalibrarMotor.Click += calibrarMotor(i, j).Invoke;
 
                     Button ligar_deslig_motor = Botoes.botaoPadrao();
                     ligar_deslig_motor.Name = $"btn_lig_deslig_{i}_{j}";
@@ -178,10 +178,10 @@ namespace MV_V1.View.Admin
 
                     this.botoesDeControle.Add(status);
                     this.botoesDeControle.Add(ligar_deslig_motor);
-                    this.botoesDeControle.Add(btnLigarMotor);
+                    this.botoesDeControle.Add(btnCalibrarMotor);
 
                     table.Controls.Add(ligar_deslig_motor, 0, 0);
-                    table.Controls.Add(btnLigarMotor, 0, 1);
+                    table.Controls.Add(btnCalibrarMotor, 0, 1);
                     table.Controls.Add(panelStatus, 0, 2);
 
                     painel.Controls.Add(table);

@@ -26,8 +26,8 @@ namespace MV_V1.View.Usuario
             MV_V1.View.Componentes.Dialogs.DialogCarregando dialogCarregando = new MV_V1.View.Componentes.Dialogs.DialogCarregando(300);
             dialogCarregando.ShowDialog();
             Application.DoEvents();
-            FormCriarPedido t = new FormCriarPedido(maquinaDeVenda);
-            t.Show();
+            FormCriarPedido formCriarPedido = new FormCriarPedido(maquinaDeVenda);
+            formCriarPedido.Show();
             this.Hide();
 
         }
