@@ -1,39 +1,36 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
 namespace MV_V1.View.Usuario
 {
-    partial class FormInicial
+    public partial class FormInicial : Form
     {
-        /// <summary>
-        ///  Required designer variable.
-        /// </summary>
-        private System.ComponentModel.IContainer components = null;
+        public MV_V1.Model.MaquinaDeVenda maquinaDeVenda;
+        public System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
 
-        /// <summary>
-        ///  Clean up any resources being used.
-        /// </summary>
-        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
-        protected override void Dispose(bool disposing)
+        public FormInicial(MV_V1.Model.MaquinaDeVenda mv)
         {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
+            InitializeComponent();
+            timer.Enabled = true;
+            timer.Tick += redirect;
+            timer.Interval = 500;
+            this.BackColor = Color.White;
+            maquinaDeVenda = mv;
+
         }
 
-        #region Windows Form Designer generated code
-
-        /// <summary>
-        ///  Required method for Designer support - do not modify
-        ///  the contents of this method with the code editor.
-        /// </summary>
-        private void InitializeComponent()
+        private void redirect(object sender, EventArgs e)
         {
-            this.components = new System.ComponentModel.Container();
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(800, 450);
-            this.Text = "FormInicial";
+            timer.Enabled = false;
+            MV_V1.View.Componentes.Dialogs.DialogCarregando dialogCarregando = new MV_V1.View.Componentes.Dialogs.DialogCarregando(300);
+            dialogCarregando.ShowDialog();
+            Application.DoEvents();
+            FormCriarPedido formCriarPedido = new FormCriarPedido(maquinaDeVenda);
+            formCriarPedido.Show();
+            this.Hide();
+
         }
 
-        #endregion
     }
 }
