@@ -45,7 +45,6 @@ namespace MV_V1
         public Form1(MaquinaDeVenda maquinaDeVenda)
         {
             InitializeComponent();
-            String imagePath = Directory.GetCurrentDirectory().ToString();
             this.maquinaDeVenda = maquinaDeVenda;
             InicializarBotoes();
         }

@@ -13,8 +13,7 @@ namespace MV_V1.Configuracoes
         public static string DateTimeNowDBFormat()
         {
             DateTime dt = System.DateTime.Now;
-            string DateTime = string.Format("{0}-{1}-{2} {3}:{4}:{5}", dt.Year, dt.Month, dt.Day, dt.Hour, dt.Minute, dt.Second);
-            return DateTime;
+            return string.Format("{0}-{1}-{2} {3}:{4}:{5}", dt.Year, dt.Month, dt.Day, dt.Hour, dt.Minute, dt.Second);
         }
 
         public static int obterAlturaTela()

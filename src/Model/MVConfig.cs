@@ -142,8 +142,7 @@ namespace MV_V1.Model
         {
             try
             {
-                MVConfig config_file = JsonConvert.DeserializeObject<MVConfig>(jsonText);
-                return config_file;
+                return JsonConvert.DeserializeObject<MVConfig>(jsonText);
             }
             catch (Exception)
             {

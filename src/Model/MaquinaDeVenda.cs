@@ -258,7 +258,6 @@ namespace MV_V1.Model
 
         public bool dropItem(int saida, int entrada)
         {
-            bool dropStatus = true;
             IO_Remoto.outputs[saida] = true;
             TimeoutDrop.startTimer();
             if (IO_Remoto.inputs[entrada] == false)//espera o sensor de queda ativar
@@ -280,7 +279,7 @@ namespace MV_V1.Model
                 throw new Exception("Timeout Drop de Item");
             }
 
-            return dropStatus;
+            return true;
 
 
         }
@@ -321,10 +320,6 @@ namespace MV_V1.Model
                     else
                     {
                         throw new Exception("Quantidade Insuficiente do item: " + nome[i]);
-                    }
-                    if (aux <= 0)
-                    {
-                        break;
                     }
                     if (aux <= 0)
                     {
@@ -378,10 +373,6 @@ namespace MV_V1.Model
                     else
                     {
                         throw new Exception("Quantidade Insuficiente do item: " + pedidos[i].nomeItem);
-                    }
-                    if (aux <= 0)
-                    {
-                        break;
                     }
                     if (aux <= 0)
                     {
@@ -666,15 +657,13 @@ namespace MV_V1.Model
         }
         public int[] VerificarPosicaoItem(Item item)
         {
-            int[] index = new int[] { -1, -1 };
             for (int i = 0; i < altura; i++)
             {
                 for (int j = 0; j < largura; j++)
                 {
                     if (item == itens[i, j])
                     {
-                        index = new int[] { i, j };
-                        return index;
+                        return new int[] { i, j };
                     }
                 }
             }
@@ -835,16 +824,11 @@ namespace MV_V1.Model
 
         public List<Relatorio_de_vendas> LeituraVendasMaquina(int linhas, bool crescente)
         {
-            List<Relatorio_de_vendas> lista = new List<Relatorio_de_vendas>();
-            lista = Relatorio_de_vendas.GetData(this.id, linhas, crescente);
-            return lista;
+            return Relatorio_de_vendas.GetData(this.id, linhas, crescente);
         }
         public List<Relatorio_de_vendas> LeituraVendasMaquinaComNome(int linhas, bool crescente)
         {
-            List<Relatorio_de_vendas> lista = new List<Relatorio_de_vendas>();
-            lista = Relatorio_de_vendas.GetDataWithName(this.id, linhas, crescente);
-
-            return lista;
+            return Relatorio_de_vendas.GetDataWithName(this.id, linhas, crescente);
         }
         protected void LogVenda(List<Pedido> pedidos)
         {
@@ -856,8 +840,7 @@ namespace MV_V1.Model
 
         protected string GetNomeArquivo()
         {
-            string text = System.IO.File.ReadAllText(Configuracoes.Configuracoes.ObterPathNomeMV());
-            return text;
+            return System.IO.File.ReadAllText(Configuracoes.Configuracoes.ObterPathNomeMV());
         }
 
         public MVConfig GetConfiguracoes()
