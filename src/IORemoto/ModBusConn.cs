@@ -238,7 +238,7 @@ namespace MV_V1.IORemoto
             if (!this.management)
             {
                 this.management = true;
-                System.Threading.Thread thread = new System.Threading.Thread(new System.Threading.ThreadStart(() => manageConnection()));
+                System.Threading.Thread thread = new System.Threading.Thread(() => manageConnection());
                 thread.Start();
 
             }

@@ -102,7 +102,7 @@ namespace MV_V1.Model
             if (!management)
             {
                 management = true;
-                System.Threading.Thread thread = new System.Threading.Thread(new System.Threading.ThreadStart(() => Management()));
+                System.Threading.Thread thread = new System.Threading.Thread(() => Management());
                 thread.Start();
 
             }

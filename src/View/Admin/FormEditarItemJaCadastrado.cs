@@ -105,16 +105,16 @@ namespace MV_V1.View.Admin
             botaoRetirarItem.ForeColor = Color.White;
             botaoRetirarItem.BackColor = Color.FromArgb(234, 9, 61);
             botaoRetirarItem.Dock = DockStyle.Fill;
-            botaoRetirarItem.Click += new System.EventHandler(removerItem(this.linhaItem, this.colunaItem));
+            botaoRetirarItem.Click += removerItem(this.linhaItem, this.colunaItem);
 
             //incremento e decremento
             Button botaoIncrementarQtd = Componentes.Botoes.botaoAdicionar();
             botaoIncrementarQtd.Dock = DockStyle.Right;
-            botaoIncrementarQtd.Click += new EventHandler(incrementar(this.quantidade));
+            botaoIncrementarQtd.Click += incrementar(this.quantidade);
             
             Button botaoDecrementarQtd = Componentes.Botoes.botaoRemover();
             botaoDecrementarQtd.Dock = DockStyle.Left;
-            botaoDecrementarQtd.Click += new EventHandler(decrementar(this.quantidade));
+            botaoDecrementarQtd.Click += decrementar(this.quantidade);
             
             // Adicionando componentes no panel
             panelQtd.Controls.Add(quantidade);

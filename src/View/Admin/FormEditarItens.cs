@@ -156,7 +156,7 @@ namespace MV_V1.View.Admin
                         BotaoMatriz.FlatStyle = FlatStyle.Flat;
                         BotaoMatriz.FlatAppearance.BorderSize = 0;
                         BotaoMatriz.Tag = item.nome ?? "";
-                        BotaoMatriz.Click += new EventHandler(selecionaItem(i, j));
+                        BotaoMatriz.Click += selecionaItem(i, j);
                         BotaoMatriz.MouseEnter += (s, e) => { BotaoMatriz.BackColor = Color.FromArgb(65, 224, 163); };
                         BotaoMatriz.MouseLeave += (s, e) => { BotaoMatriz.BackColor = Color.FromArgb(65, 224, 163); };
                         BotaoMatriz.MouseDown += (s, e) => { BotaoMatriz.BackColor = Color.FromArgb(65, 224, 163); };
@@ -174,7 +174,7 @@ namespace MV_V1.View.Admin
                         BotaoMatriz.FlatStyle = FlatStyle.Flat;
                         BotaoMatriz.FlatAppearance.BorderSize = 0;
                         BotaoMatriz.Tag = "vazio";
-                        BotaoMatriz.Click += new EventHandler(selecionaItemVazio(i, j));
+                        BotaoMatriz.Click += selecionaItemVazio(i, j);
                         BotaoMatriz.MouseEnter += (s, e) => { BotaoMatriz.BackColor = Color.FromArgb(65, 224, 163); };
                         BotaoMatriz.MouseLeave += (s, e) => { BotaoMatriz.BackColor = Color.FromArgb(65, 224, 163); };
                         BotaoMatriz.MouseDown += (s, e) => { BotaoMatriz.BackColor = Color.FromArgb(65, 224, 163); };

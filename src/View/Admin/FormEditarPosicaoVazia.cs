@@ -75,7 +75,7 @@ namespace MV_V1.View.Admin
                 itemESQ.FlatAppearance.BorderSize = 0;
                 itemESQ.FlatAppearance.MouseOverBackColor = Color.Transparent;
                 itemESQ.FlatAppearance.MouseDownBackColor = Color.Transparent;
-                itemESQ.Click += new EventHandler(selecionaItem(m, image));
+                itemESQ.Click += selecionaItem(m, image);
                 resultEsquerda.Controls.Add(itemESQ);
             }
 

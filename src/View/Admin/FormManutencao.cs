@@ -141,7 +141,7 @@ namespace MV_V1.View.Admin
                     btnCalibrarMotor.Font = new Font(Fonte.fonte, 10);
                     btnCalibrarMotor.ForeColor = Color.White;
                     btnCalibrarMotor.BackColor = Color.FromArgb(27, 117, 208);
-                    btnCalibrarMotor.Click += calibrarMotor(i, j).Invoke;
+                    btnCalibrarMotor.Click += calibrarMotor(i, j);
 
                     Button ligar_deslig_motor = Botoes.botaoPadrao();
                     ligar_deslig_motor.Name = $"btn_lig_deslig_{i}_{j}";
@@ -150,7 +150,7 @@ namespace MV_V1.View.Admin
                     ligar_deslig_motor.Font = new Font(Fonte.fonte, 10);
                     ligar_deslig_motor.ForeColor = Color.White;
                     ligar_deslig_motor.BackColor = Color.FromArgb(51, 234, 143);
-                    ligar_deslig_motor.Click += mudarEstado(i, j).Invoke;
+                    ligar_deslig_motor.Click += mudarEstado(i, j);
 
                     Panel panelStatus = new Panel();
                     panelStatus.Dock = DockStyle.Fill;
