@@ -93,8 +93,8 @@ namespace MV_V1.IORemoto
             this.indexesDigitalOutputs = indexesDigitalOutputs;
             this.nOutModulos = indexesDigitalOutputs.Length;
 
-            this.inputs = new bool[this.nInModulos * 8];
-            this.outputs = new bool[this.nOutModulos * 8];
+            this.inputs = new bool[this.nInModulos * this.nIndexesReadDefault];
+            this.outputs = new bool[this.nOutModulos * this.nIndexesReadDefault];
 
             this.connected = false;
             this.error = false;
@@ -113,8 +113,8 @@ namespace MV_V1.IORemoto
 
             this.indexesDigitalInputs = new int[] { 0 };
             this.indexesDigitalOutputs = new int[] { 0 };
-            this.inputs = new bool[8];
-            this.outputs = new bool[8];
+            this.inputs = new bool[this.nIndexesReadDefault];
+            this.outputs = new bool[this.nIndexesReadDefault];
         }
 
         /// <summary>
