@@ -6,7 +6,7 @@ namespace MV_V1.Model
 {
     public class MVConfig
     {
-        //配置全局
+        //Configuracao global
         public int altura;
 
         public int largura;
@@ -46,16 +46,16 @@ namespace MV_V1.Model
 
 
         /// <summary>
-        /// 通过文件初始化
+        /// Inicializa pelo arquivo
         /// </summary>
-        /// <param name="path">路径</param>
+        /// <param name="path">caminho do arquivo</param>
         public void initializeByFile(string path)
         {
             string jsonText = File.ReadAllText(path);
 
             MVConfig config_file = JsonConvert.DeserializeObject<MVConfig>(jsonText);
 
-            // 配置全局
+            // Configuracao global
             this.altura = config_file.altura;
             this.largura = config_file.largura;
             this.timeoutDropItem = config_file.timeoutDropItem;
@@ -79,14 +79,14 @@ namespace MV_V1.Model
         }
 
         /// <summary>
-        /// 通过文本初始化
+        /// Inicializa pelo texto
         /// </summary>
-        /// <param name="jsonText">JSON 文本</param>
+        /// <param name="jsonText">texto JSON</param>
         public void initializeByText(string jsonText)
         {
             MVConfig config_file = JsonConvert.DeserializeObject<MVConfig>(jsonText);
 
-            // 配置全局
+            // Configuracao global
             this.altura = config_file.altura;
             this.largura = config_file.largura;
             this.timeoutDropItem = config_file.timeoutDropItem;
@@ -111,7 +111,7 @@ namespace MV_V1.Model
 
         public MVConfig(MVConfig config)
         {
-            // 配置全局
+            // Configuracao global
             this.altura = config.altura;
             this.largura = config.largura;
             this.timeoutDropItem = config.timeoutDropItem;
@@ -136,7 +136,7 @@ namespace MV_V1.Model
 
 
         /// <summary>
-        /// 创建配置的方法
+        /// Metodo que cria a configuracao
         /// </summary>
         public static MVConfig CreateByText(string jsonText)
         {
